@@ -236,7 +236,7 @@ namespace was.feature.voicememos
         {
             switch (copyEventArgs.CopyStatus)
             {
-                case ECopyStatus.Cancelled:
+                case ECopyStatus.WCS_COPY_STOPED:
                     OnReportStatus(this, new ReportStatusDetails() {
                         StatusTitle = Strings.CopyCancelledTitle,
                         StatusDescription = Strings.CopyCancelledDescription,
