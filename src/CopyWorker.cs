@@ -65,8 +65,9 @@ class CopyWorker : CollectionOperationWorker<VoiceMemoGroup>
 			}
 			catch ( Exception )
 			{
-				// If the folder cannot be created, the method returns without raising any
-				// completion event, so listeners never hear that the batch ended.
+				// If the folder cannot be created, the batch ends at once and is reported as
+				// stopped, so listeners hear that it ended.
+				OnAllCopyingComplete( this, new CopyEventArgs() { CopyStatus = ECopyStatus.WCS_COPY_STOPED } );
 				return;
 			}
 		}
