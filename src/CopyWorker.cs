@@ -114,7 +114,7 @@ class CopyWorker : CollectionOperationWorker<VoiceMemoGroup>
 					// The count rises before the copy is attempted, so it includes failed and
 					// cancelled files.
 					CopiedCount++;
-					var title = Path.ChangeExtension( FileSystemUtilities.GetSafeFileName( memo.Name ), Path.GetExtension( memo.Path ) );
+					var title = FileSystemUtilities.GetSafeFileName( memo.Name ) + Path.GetExtension( memo.Path );
 					// При отключенной опции "Заменять при повторном копировании"
 					if ( !OptionsEngine.ReplaceOnCopyIfPresent )
 					{

@@ -28,7 +28,7 @@ public class CopyWorkerTests : IDisposable
             new VoiceMemoGroup(1, "Work: notes", AlbumKind.Folder,
                 new VoiceMemo(1, "First", "Recordings/1.m4a", 1), new VoiceMemo(2, "Call?", "Recordings/2.m4a", 1), new VoiceMemo(3, "Third", "Recordings/3.m4a", 1)),
             new VoiceMemoGroup(2, "Home", AlbumKind.Folder,
-                new VoiceMemo(4, "Fourth", "Recordings/4.m4a", 1), new VoiceMemo(5, "Fifth", "Recordings/5.m4a", 1))
+                new VoiceMemo(4, "Fourth", "Recordings/4.m4a", 1), new VoiceMemo(5, "Fifth v1.2", "Recordings/5.m4a", 1))
         });
         copier.CopyItemStart += (sender, e) => { started.Add(e.Title); e.ShouldCancel = cancelOnStart; };
         copier.CopyItemComplete += (sender, e) => completed.Add(e.CopyStatus);
@@ -46,7 +46,7 @@ public class CopyWorkerTests : IDisposable
 
         Assert.True(Directory.Exists(Path.Combine(destination, "Work_ notes")));
         Assert.True(Directory.Exists(Path.Combine(destination, "Home")));
-        Assert.Equal(new[] { "First.m4a", "Call_.m4a", "Third.m4a", "Fourth.m4a", "Fifth.m4a" }, started);
+        Assert.Equal(new[] { "First.m4a", "Call_.m4a", "Third.m4a", "Fourth.m4a", "Fifth v1.2.m4a" }, started);
         // No device is loaded, so no recording's data can be read.
         Assert.Equal(Enumerable.Repeat(ECopyStatus.WCS_COPY_FAILED, 5), completed);
         Assert.Equal(ECopyStatus.WCS_COPY_COMPLETE, allComplete);
