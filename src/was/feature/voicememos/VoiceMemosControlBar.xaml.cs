@@ -23,16 +23,16 @@ namespace was.feature.voicememos
 
 		public void Show()
 		{
-			buttonCopy.Visibility = System.Windows.Visibility.Visible;
+			buttonCopy.Visibility = Visibility.Visible;
 		}
 
 		public void Hide()
 		{
 			// Hidden keeps the button's layout space, so the bar does not change size.
-			buttonCopy.Visibility = System.Windows.Visibility.Hidden;
+			buttonCopy.Visibility = Visibility.Hidden;
 		}
 
-		private void OnExportItemClick(object sender, System.Windows.RoutedEventArgs e)
+		private void OnExportItemClick(object sender, RoutedEventArgs e)
 		{
 			if (CopyRequested != null)
 				CopyRequested(this, e);

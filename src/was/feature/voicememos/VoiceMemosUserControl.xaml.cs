@@ -30,13 +30,13 @@ namespace was.feature.voicememos
             demoUserControl.SetParent(gridContent);
             
             voiceMemosControlBar = new VoiceMemosControlBar();
-            voiceMemosControlBar.CopyRequested += VoiceMemosControlBarOnSelectionChanged;
+            voiceMemosControlBar.CopyRequested += VoiceMemosControlBarOnCopyRequested;
             
             this.FeatureControlBarControlsUserControl = voiceMemosControlBar;
 
             // SearchControl raises no plain change event for SearchText here, so a property
             // descriptor watches the dependency property instead.
-            System.ComponentModel.DependencyPropertyDescriptor.FromProperty(DevExpress.Xpf.Editors.SearchControl.SearchTextProperty, typeof(DevExpress.Xpf.Editors.SearchControl)).AddValueChanged(searchControl, new EventHandler(this.SearchControlOnSearchTextChangedX));
+            DependencyPropertyDescriptor.FromProperty(DevExpress.Xpf.Editors.SearchControl.SearchTextProperty, typeof(DevExpress.Xpf.Editors.SearchControl)).AddValueChanged(searchControl, SearchControlOnSearchTextChanged);
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace was.feature.voicememos
             copier?.CancelOperation();
         }
 
-        private void VoiceMemosControlBarOnSelectionChanged(object sender, EventArgs e)
+        private void VoiceMemosControlBarOnCopyRequested(object sender, EventArgs e)
         {
             CopyData(true);
         }
@@ -125,13 +125,9 @@ namespace was.feature.voicememos
             var selection = GetSelectionCollection(copyAll);
             if (selection == null || selection.Length == 0)
             {
-                string description;
-
-                description = Strings.NoVoiceMemosToCopyDescription;
-                
                 OnReportStatus(this, new ReportStatusDetails() {
                     StatusTitle = Strings.NoVoiceMemosToCopyTitle,
-                    StatusDescription = description,
+                    StatusDescription = Strings.NoVoiceMemosToCopyDescription,
                     Timeout = 5
                 });
 
@@ -285,13 +281,13 @@ namespace was.feature.voicememos
             // first folder is shown so the grid is never left stale.
             var item = listViewGroups.SelectedItem ?? listViewGroups.Items[0];
             
-            if (item is VoiceMemoGroup items)
+            if (item is VoiceMemoGroup group)
             {
-                this.dataGridVoiceMemos.ItemsSource = items;
+                this.dataGridVoiceMemos.ItemsSource = group;
             }
         }
 
-        private void SearchControlOnSearchTextChangedX(object sender, EventArgs e)
+        private void SearchControlOnSearchTextChanged(object sender, EventArgs e)
         {
             var search = this.searchControl.SearchText;
 
