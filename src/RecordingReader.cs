@@ -44,8 +44,8 @@ internal static class RecordingReader
             using (SQLiteCommand cmd = new SQLiteCommand(cmdText, connection))
             using (SQLiteDataReader reader = cmd.ExecuteReader())
             {
-                var allRecordings = new VoiceMemoGroup(0, Strings.AllRecordings, AlbumKind.AllRecordings);
-                var albums = new Dictionary<int, VoiceMemoGroup> { [0] = allRecordings };
+                var allRecordings = new VoiceMemoGroup(AllRecordingsId, Strings.AllRecordings, AlbumKind.AllRecordings);
+                var albums = new Dictionary<int, VoiceMemoGroup> { [AllRecordingsId] = allRecordings };
                 // Row dates are seconds from this UTC base, so a stored value of 86400.5 gives
                 // 2001-01-02 00:00:00.5 UTC.
                 var baseDate = new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc);
@@ -78,7 +78,7 @@ internal static class RecordingReader
                         int folderId = reader.GetInt32(5);
                         // Folder id 0 is the key of the all-recordings album, so it is never
                         // treated as a folder.
-                        if (folderId != 0)
+                        if (folderId != AllRecordingsId)
                         {
                             if (albums.TryGetValue(folderId, out var album))
                             {

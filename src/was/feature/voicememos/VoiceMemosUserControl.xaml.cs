@@ -207,10 +207,10 @@ namespace was.feature.voicememos
                 return listViewGroups.SelectedItems.OfType<VoiceMemoGroup>().ToArray();
             }
 
-            var singleOrDefault = RecordingReader.Albums.FirstOrDefault(o => o.Id == 0);
-            if (singleOrDefault != null)
+            var allRecordings = RecordingReader.Albums.FirstOrDefault(o => o.Id == RecordingReader.AllRecordingsId);
+            if (allRecordings != null)
             {
-                return new[] { singleOrDefault };
+                return new[] { allRecordings };
             }
 
             return new VoiceMemoGroup[] {};
@@ -319,7 +319,7 @@ namespace was.feature.voicememos
 
                     // The group with Id 0 always passes the filter, so the list keeps a catch-all
                     // entry while searching, as long as its name is not blank.
-                    if (container.Id != 0)
+                    if (container.Id != RecordingReader.AllRecordingsId)
                     {
                         return container.Name.ToLowerInvariant().Contains(search.ToLowerInvariant());
                     }
