@@ -120,8 +120,7 @@ internal static class RecordingReader
     /// </summary>
     private static bool TryGetDatabasePath(DeviceData device, out string databasePath, out bool isModernDatabase)
     {
-        bool flag = true;
-        isModernDatabase = flag;
+        isModernDatabase = true;
         databasePath = device.GetFilesByFeatureType(EFeatureType.VoiceMemosDb2);
         if (string.IsNullOrWhiteSpace(databasePath))
             databasePath = device.GetFilesByFeatureType(EFeatureType.VoiceMemosDb);
