@@ -79,37 +79,37 @@ class CopyWorker : CollectionOperationWorker<VoiceMemoGroup>
 		StopOperation = String.IsNullOrWhiteSpace( aDestinationPath );
 
 		{
-			String level1 = String.Empty, filePath;
+			String groupFolder = String.Empty;
 			while ( ItemsToWork.Count > 0 && !StopOperation )
 			{
-				var track = ItemsToWork.Dequeue();
-				if ( track == null )
+				var group = ItemsToWork.Dequeue();
+				if ( group == null )
 					continue;
 				// То создаем поддиректорию для каждого трека
 				if ( aCopyTracksToFolders )
 				{
-					level1 = Path.Combine( aDestinationPath, FileSystemUtilities.GetSafeFileName( track.Name ) );
-					if ( !Directory.Exists( level1 ) )
+					groupFolder = Path.Combine( aDestinationPath, FileSystemUtilities.GetSafeFileName( group.Name ) );
+					if ( !Directory.Exists( groupFolder ) )
 					{
 						try
 						{
-							Directory.CreateDirectory( level1 );
+							Directory.CreateDirectory( groupFolder );
 						}
 						catch ( Exception )
 						{
 							// When a group's folder cannot be created, its recordings are still
 							// counted as processed so progress keeps moving, but no per-file
 							// events are raised for them.
-							CopiedCount += track.Items.Count;
+							CopiedCount += group.Items.Count;
 							continue;
 						}
 					}
 				}
 				else
 				{
-					level1 = aDestinationPath;
+					groupFolder = aDestinationPath;
 				}
-				foreach ( VoiceMemo memo in track )
+				foreach ( VoiceMemo memo in group )
 				{
 					// The count rises before the copy is attempted, so it includes failed and
 					// cancelled files.
@@ -119,12 +119,12 @@ class CopyWorker : CollectionOperationWorker<VoiceMemoGroup>
 					if ( !OptionsEngine.ReplaceOnCopyIfPresent )
 					{
 						// получаем уникальное имя файла
-						title = FileSystemUtilities.GetUniqueSafeFileName( title, level1 );
+						title = FileSystemUtilities.GetUniqueSafeFileName( title, groupFolder );
 					}
 
-					CopyEventArgs attr = new CopyEventArgs() { OperationType = ECollectionOperationType.WSCO_ITUNES_COPY, Title = title };
-					OnCopyTrackStart( this, attr );
-					if ( attr.ShouldCancel )
+					CopyEventArgs startArgs = new CopyEventArgs() { OperationType = ECollectionOperationType.WSCO_ITUNES_COPY, Title = title };
+					OnCopyTrackStart( this, startArgs );
+					if ( startArgs.ShouldCancel )
 					{
 						// Cancelling from the start event stops this group and every group still
 						// queued.
@@ -133,21 +133,21 @@ class CopyWorker : CollectionOperationWorker<VoiceMemoGroup>
 					}
 
 					// копируем файл
-					using ( MemoryStream binFile = await RecordingReader.GetRecordingDataAsync( memo ) )
+					using ( MemoryStream recordingData = await RecordingReader.GetRecordingDataAsync( memo ) )
 					{
 						// Missing or empty data is reported as a failure, and no file is written.
-						if ( binFile == null || binFile.Length == 0 )
+						if ( recordingData == null || recordingData.Length == 0 )
 						{
 							OnCopyTrackComplete( this, new CopyEventArgs() { CopyStatus = ECopyStatus.WCS_COPY_FAILED } );
 						}
 						else
 						{
-							String path = Path.Combine( level1, title );
+							String path = Path.Combine( groupFolder, title );
 							try
 							{
 								using ( var f = new FileStream( path, FileMode.Create, FileAccess.Write, FileShare.Read ) )
 								{
-									binFile.WriteTo( f );
+									recordingData.WriteTo( f );
 								}
 								// A completion event is raised only when the file exists after
 								// writing. It carries the destination path.
