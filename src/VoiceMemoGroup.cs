@@ -46,7 +46,7 @@ internal class VoiceMemoGroup : IEnumerable<VoiceMemo>
         this.Kind = groupType;
         // A null array or sequence gives an empty list, so Items is never null after construction.
         // A null name throws instead.
-        this.Items = (voiceMemos?.ToList()) ?? new List<VoiceMemo>();
+        this.Items = voiceMemos?.ToList() ?? new List<VoiceMemo>();
     }
 
     internal VoiceMemoGroup(int identifier, string name, AlbumKind groupType,  IEnumerable<VoiceMemo> voiceMemos)
@@ -54,7 +54,7 @@ internal class VoiceMemoGroup : IEnumerable<VoiceMemo>
         this.Id = identifier;
         this.Name = name ?? throw new ArgumentNullException(nameof(name));
         this.Kind = groupType;
-        this.Items = (voiceMemos?.ToList()) ?? new List<VoiceMemo>();
+        this.Items = voiceMemos?.ToList() ?? new List<VoiceMemo>();
     }
 
     public IEnumerator<VoiceMemo> GetEnumerator()
