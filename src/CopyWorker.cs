@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using was.feature.voicememos;
 using was.core.common;
 using was.core.common.framework;
 using was.optionsengine;

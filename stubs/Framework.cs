@@ -1,6 +1,5 @@
 // Stand-in for the framework part of the host's was.core library, which can't be had: only the members that the feature calls.
 using System;
-using was.core.common;
 using was.mobiledevice.devicedata;
 
 namespace was.core.common.framework

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using was.core.common;
 
 namespace was.feature.voicememos
 {

@@ -9,7 +9,6 @@ using was.core.common.framework;
 using was.feature.voicememos.Properties;
 using was.mobiledevice.devicedata;
 using was.optionsengine;
-using ScrollBar = System.Windows.Controls.Primitives.ScrollBar;
 
 namespace was.feature.voicememos
 {
