@@ -292,16 +292,16 @@ namespace was.feature.voicememos
 
             bool DataGridFilter(object item)
             {
-                if (item is VoiceMemo data)
+                if (item is VoiceMemo memo)
                 {
-                    if (string.IsNullOrWhiteSpace(data.Name))
+                    if (string.IsNullOrWhiteSpace(memo.Name))
                     {
                         return false;
                     }
 
                     // Both sides are lower-cased with the invariant culture, so the match ignores
                     // case and does not depend on the user's locale.
-                    return data.Name.ToLowerInvariant().Contains(search.ToLowerInvariant());
+                    return memo.Name.ToLowerInvariant().Contains(search.ToLowerInvariant());
                 }
 
                 return false;
@@ -309,18 +309,18 @@ namespace was.feature.voicememos
   
             bool ListViewFilter(object item)
             {
-                if (item is VoiceMemoGroup container)
+                if (item is VoiceMemoGroup group)
                 {
-                    if (string.IsNullOrWhiteSpace(container.Name))
+                    if (string.IsNullOrWhiteSpace(group.Name))
                     {
                         return false;
                     }
 
                     // The group with Id 0 always passes the filter, so the list keeps a catch-all
                     // entry while searching, as long as its name is not blank.
-                    if (container.Id != RecordingReader.AllRecordingsId)
+                    if (group.Id != RecordingReader.AllRecordingsId)
                     {
-                        return container.Name.ToLowerInvariant().Contains(search.ToLowerInvariant());
+                        return group.Name.ToLowerInvariant().Contains(search.ToLowerInvariant());
                     }
 
                     return true;
